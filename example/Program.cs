@@ -38,9 +38,17 @@ public static class Program
                 return;
             case "tap" when n.Length == 2:
                 Drag(n[0], n[1], n[0], n[1], 0);
+                Lift();
                 return;
             case "drag" when n.Length == 4:
                 Drag(n[0], n[1], n[2], n[3], 10);
+                Lift();
+                return;
+            case "hold" when n.Length == 4:
+                Drag(n[0], n[1], n[2], n[3], 10);
+                return;
+            case "lift":
+                Lift();
                 return;
             case "back":
                 Input.Back();
@@ -61,7 +69,11 @@ public static class Program
             Input.Pointer(x1 + (x2 - x1) * k, y1 + (y2 - y1) * k, true);
             Engine.Frame();
         }
-        Input.Pointer(x2, y2, false);
+    }
+
+    static void Lift()
+    {
+        Input.Pointer(Input.mousePosition.x, Input.mousePosition.y, false);
         Engine.Wait(2 * Engine.frame);
     }
 
@@ -84,7 +96,7 @@ public static class Program
         if (o.GetComponent<LineRenderer>() is { enabled: true } line)
             parts.Add("line" + string.Concat(Enumerable.Range(0, line.positionCount).Select(k => " " + Pixels(line.GetPosition(k)))));
         if (o.GetComponent<Animator>() is { enabled: true } anim)
-            parts.Add("anim " + anim.GetCurrentAnimatorStateInfo(0).normalizedTime.ToString("0.00") + string.Concat(anim.triggers.Concat(anim.bools.Where(b => b.Value).Select(b => b.Key)).Select(t => " " + t)));
+            parts.Add("anim " + anim.GetCurrentAnimatorStateInfo(0).normalizedTime.ToString("0.00") + string.Concat(new[] { anim.playing }.Where(c => c != null).Concat(anim.triggers).Concat(anim.bools.Where(b => b.Value).Select(b => b.Key)).Select(t => " " + t)));
         if (o.GetComponent<SpriteRenderer>() != null || o.GetComponent<LineRenderer>() != null)
             parts.Add("at " + Pixels(o.transform.position) + " angle " + (Math.Round(o.transform.eulerAngles.z, 1) + 0.0));
         if (parts.Count > 0) Console.WriteLine(o.name + ": " + string.Join(", ", parts));

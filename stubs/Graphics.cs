@@ -36,7 +36,7 @@ namespace UnityEngine
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float clipLength = 1;
         readonly Dictionary<string, (float length, string message)> clips = new Dictionary<string, (float, string)>();
-        string playing;
+        public string playing { get; private set; }
         float clipTime;
         internal float time;
         bool wasOff = true;

@@ -10,6 +10,9 @@ using System.Text.RegularExpressions;
 public class Game
 {
     public string Output = "";
+
+    /// <summary>Commands that open a level from the menu and wait until it takes input.</summary>
+    public static string Open(int level) { return "click Levels;wait 0.3;click Level" + level + ";wait 0.8;"; }
     public Dictionary<string, string> Prefs;
 
     public static Game Run(string commands, string prefs = "")
