@@ -28,7 +28,7 @@ public static class Scenes
         return names.TryGetValue(index, out string name) ? name : index == 0 ? "menu" : "level " + index;
     }
 
-    public static int Price(int level) { return 2 * (level - 1); }
+    public static int Price(int level) { return 2 * (level - 1) + 4 * ((level - 1) / 10); }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, float angle = 0)
     {
@@ -258,7 +258,7 @@ public static class Scenes
         Transform complete = gm.panel_completeLevel.transform;
         gm.word = Text("Word", complete);
         Text("LevelNumber", Make("Title", complete).transform);
-        for (int i = 0; i < 3; i++) gm.diamonds_Collected[i] = Picture("Diamond" + (i + 1), complete, "diamond_empty");
+        for (int i = 0; i < 3; i++) gm.diamonds_Collected[i] = Picture("Collected" + (i + 1), complete, "diamond_empty");
         gm.Gold = Picture("Gold", complete, "gold");
         Press("Next", complete, click, gm.passToNextLevel);
         Press("Again", complete, click, gm.Again_level);
