@@ -55,7 +55,7 @@ public class Movement_Laser : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        if(flagChangeDirection==false)
+        if(flagChangeDirection==false && !GameManger.isPause)
         {
             line.positionCount = 2;
             //base case start: 

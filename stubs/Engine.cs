@@ -51,7 +51,7 @@ namespace UnityEngine
                 invokes.Remove(due);
                 if (!due.target.destroyed) Call(due.target, due.method, null);
             }
-            foreach (var animator in Live<Animator>()) animator.Tick(frame);
+            foreach (var animator in objects.SelectMany(o => o.components.OfType<Animator>()).ToList()) animator.Tick(frame);
             foreach (var o in doomed.ToList()) Remove(o);
             doomed.Clear();
             Input.EndFrame();
