@@ -12,7 +12,7 @@ public static class Program
 {
     public static void Main()
     {
-        Camera.main = new Camera();
+        Camera.main = new Camera { pixelWidth = 1080, pixelHeight = 1920, pixelsPerUnit = 100 };
         SceneManager.builder = Scenes.Build;
         SceneManager.LoadScene(0);
         Engine.Frame();
@@ -98,7 +98,7 @@ public static class Program
         if (o.GetComponent<Animator>() is { enabled: true } anim)
             parts.Add("anim " + anim.GetCurrentAnimatorStateInfo(0).normalizedTime.ToString("0.00") + string.Concat(new[] { anim.playing }.Where(c => c != null).Concat(anim.triggers).Concat(anim.bools.Where(b => b.Value).Select(b => b.Key)).Select(t => " " + t)));
         if (o.GetComponent<SpriteRenderer>() != null || o.GetComponent<LineRenderer>() != null)
-            parts.Add("at " + Pixels(o.transform.position) + " angle " + (Math.Round(o.transform.eulerAngles.z, 1) + 0.0));
+            parts.Add("at " + Pixels(o.transform.position) + " angle " + (Math.Round(o.transform.eulerAngles.z, 1) + 0.0) + (o.transform.localScale.x == 1 ? "" : " scale " + o.transform.localScale.x));
         if (parts.Count > 0) Console.WriteLine(o.name + ": " + string.Join(", ", parts));
         foreach (Transform child in o.transform) Show(child.gameObject);
     }

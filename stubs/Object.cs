@@ -116,7 +116,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public System.Collections.IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
@@ -142,7 +141,7 @@ namespace UnityEngine
             set { localRotation = parent == null ? value : Quaternion.Euler(value.raw - parent.rotation.raw); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 

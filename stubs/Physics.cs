@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public class Rigidbody2D : Component
     {
@@ -17,11 +17,7 @@ namespace UnityEngine
         public bool isKinematic, simulated = true;
         internal Vector2 force;
 
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Force) force += f;
-            else velocity += f / mass;
-        }
+        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) { force += f; }
 
         internal bool dynamic { get { return simulated && !isKinematic && gameObject.activeInHierarchy; } }
     }
@@ -29,7 +25,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -41,7 +36,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector2 center { get { return transform.TransformPoint(offset); } }
+        internal Vector2 center { get { return transform.position; } }
         internal virtual Vector2 half { get { return Vector2.zero; } }
         internal float radius { get { return half.x; } }
         internal bool circle { get { return this is CircleCollider2D; } }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return int.TryParse(GetString(key, null), out int v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = "" + value; }
-        public static void DeleteAll() { Values.Clear(); }
         public static void Save() { File.WriteAllLines(path, Values.Select(p => p.Key + "=" + p.Value)); }
     }
 

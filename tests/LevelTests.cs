@@ -35,7 +35,7 @@ public class LevelTests
         Assert.Contains("sound: mi\nsound: fa\nsound: sol\nsound: ball in hole", game.After("wait 2"));
         Assert.Equal("", game.Seen("Diamond1") + game.Seen("Diamond2") + game.Seen("Diamond3"));
         Assert.StartsWith("sprite diamond ", game.Seen("Slot3"));
-        Assert.StartsWith("sprite ballRegular_in_hole", game.Seen("ball"));
+        Assert.Matches("^sprite ballRegular_in_hole .* scale 0.3$", game.Seen("ball"));
         Assert.Matches("^\"(Excellent!|Magnificent!)\"$", game.Seen("Word"));
         Assert.Equal("\"1\"", game.Seen("LevelNumber"));
         Assert.StartsWith("image diamond ", game.Seen("Collected3"));

@@ -24,8 +24,8 @@ public class MenuTests
     [Fact]
     public void PanelsFadeOpenCloseAndBackKeyClosesInOrder()
     {
-        var game = Game.Run("click Levels;wait 0.2;show;wait 0.1;show;click Level4;click Level2;back;show;click Level3;back;back;wait 0.3;show;"
-            + "click Shop;wait 0.3;click Skin;click CloseShop;wait 0.3;show;back;show;back;wait 0.3;show;click Options;wait 0.3;show;click CloseOptions;wait 0.3;show");
+        var game = Game.Run("click Levels;wait 0.2;show;wait 0.1;show;click Level4;click Level2;click Back;show;click Level3;back;back;wait 0.3;show;"
+            + "click Shop;wait 0.3;click Skin;click CloseShop;wait 0.3;show;back;show;back;wait 0.3;show;click Options;wait 0.3;show;click CloseOptions;wait 0.3;show;back");
         Assert.Contains("Fade_Out", game.Seen("LevelChanger"));
         Assert.Equal("", game.Seen("CloseLevels"));
         Assert.Contains("ad: banner hidden", game.After("wait 0.1"));
@@ -42,6 +42,7 @@ public class MenuTests
         Assert.Equal("", game.Seen("CloseShop", 7));
         Assert.NotEqual("", game.Seen("CloseOptions", 8));
         Assert.Equal("", game.Seen("CloseOptions", 9));
+        Assert.Equal("back\n", game.After("back", -1));
     }
 
     [Fact]
