@@ -22,7 +22,7 @@ public static class Scenes
         {
             var changer = Changer();
             Press("Home", null, () => changer.FadeToLevel(0));
-            Explain("You have finished all the levels", Make("Tutorial").transform);
+            Explain("You have finished all the levels");
         }
         else Level(index);
         return names.TryGetValue(index, out string name) ? name : index == 0 ? "menu" : "level " + index;
@@ -104,9 +104,9 @@ public static class Scenes
         return changer;
     }
 
-    static void Explain(string text, Transform parent)
+    static void Explain(string text)
     {
-        var go = Make("Explanation", parent);
+        var go = Make("Explanation");
         go.AddComponent<Animator>();
         go.AddComponent<SpriteRenderer>().sprite = Art("hint arrow");
         go.AddComponent<practice_explanationManger>().explanation = Text("ExplanationText", go.transform, text);
@@ -290,7 +290,7 @@ public static class Scenes
         if (n == 4) MovingWalls();
         if (n == 5) Lasers(explosion);
         if (n == 6) Turrets(explosion);
-        if (n >= 2 && n <= 6) Explain(n <= 3 ? "Click on the pencil" : "Watch out for the obstacles", Make("Tutorial").transform);
+        if (n >= 2 && n <= 6) Explain(n <= 3 ? "Click on the pencil" : "Watch out for the obstacles");
     }
 
     static editObject Pencil(Transform under, string name = "Pencil")
