@@ -18,12 +18,12 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static float fixedTime;
 
-        public static IEnumerable<T> Live<T>()
+        public static List<T> Live<T>()
         {
             return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
-        static List<MonoBehaviour> Scripts() { return Live<MonoBehaviour>().Where(b => !b.destroyed).ToList(); }
+        static List<MonoBehaviour> Scripts() { return Live<MonoBehaviour>(); }
 
         public static void Frame()
         {
