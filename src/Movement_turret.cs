@@ -31,7 +31,7 @@ public class Movement_turret : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        if(start)
+        if(start && GameManger.isPause == false)
         { 
             RotateTurret();
             CheckDegree();

@@ -92,8 +92,8 @@ public class ObstacleTests
     [Fact]
     public void TurretsSwingWithinTheirDegreeOrGoRound()
     {
-        var game = Game.Run(Game.Open(6) + "show;wait 0.8;show;wait 0.8;show;wait 0.7;show;wait 1;show;wait 1;show;click Pause;wait 0.5;show", All);
-        var swing = Enumerable.Range(1, 6).Select(n => game.Angle("Turret", n)).ToList();
+        var game = Game.Run(Game.Open(6) + "show;wait 0.8;show;wait 0.8;show;wait 0.7;show;wait 1;show;wait 1;show;click Pause;wait 1;show;click Resume" + string.Concat(Enumerable.Repeat(";wait 0.5;show", 6)), All);
+        var swing = Enumerable.Range(1, 13).Select(n => game.Angle("Turret", n)).ToList();
         var round = Enumerable.Range(1, 6).Select(n => game.Angle("Turret2", n)).ToList();
         Assert.Equal((90, 90), (swing[0], swing[1]));
         Assert.All(swing, a => Assert.InRange(a, 90, 180));
