@@ -287,7 +287,7 @@ public static class Scenes
         }
         if (n == 2) Springboard();
         if (n == 3) EditWalls();
-        if (n == 4) MovingWalls();
+        if (n == 4) MovingWalls(gm.click_sound);
         if (n == 5) Lasers(explosion);
         if (n == 6) Turrets(explosion);
         if (n >= 2 && n <= 6) Explain(n <= 3 ? "Click on the pencil" : "Watch out for the obstacles");
@@ -335,7 +335,7 @@ public static class Scenes
         return move;
     }
 
-    static void MovingWalls()
+    static void MovingWalls(AudioSource click)
     {
         var across = Moving("WallH", -3, 2, 1.5f, 0.3f);
         across.Horizontal = across.flagRight = true;
@@ -351,7 +351,7 @@ public static class Scenes
         Shape<BoxCollider2D>(Thing("Rough", null, 2, -4, "rough"), 2, 1, true, "Surface rough");
         var tilted = Wall("WallRotate", 4, 4, 1.5f, 0.3f, 30).gameObject.AddComponent<RotateSprite>();
         tilted.WallTransform = tilted.transform;
-        tilted.click_sound = Sound("click");
+        tilted.click_sound = click;
     }
 
     static Movement_Laser Laser(string name, Transform parent, GameObject explosion, int distance)
