@@ -15,6 +15,9 @@ public class Game
     public static string Open(int level) { return "click Levels;wait 0.3;click Level" + level + ";wait 0.8;"; }
     public Dictionary<string, string> Prefs;
 
+    /// <summary>PlayerPrefs with diamonds enough to open any level.</summary>
+    public const string All = "sumDiamonds=1000";
+
     public static Game Run(string commands, string prefs = "")
     {
         string path = Path.GetTempFileName();

@@ -74,7 +74,7 @@ public class LevelTests
     public void PauseFreezesAndItsButtonsWork()
     {
         var game = Game.Run(Game.Open(4) + "drag 740 360 740 160;click Pause;show;wait 1;show;click Resume;wait 0.3;show;back;show;click BuyMove;show;"
-            + "click Pause;click BuyMove;show;click Again;wait 0.6;show;click Pause;click Home;wait 0.6;show", "sumDiamonds=1000;sumGold=1");
+            + "click Pause;click BuyMove;show;click Again;wait 0.6;show;click Pause;click Home;wait 0.6;show", Game.All + ";sumGold=1");
         Assert.StartsWith("\"4\"", game.Seen("LevelNumber"));
         Assert.Equal(game.Seen("ball"), game.Seen("ball", 2));
         Assert.Equal(game.Seen("WallH"), game.Seen("WallH", 2));
@@ -108,7 +108,7 @@ public class LevelTests
         game = Game.Run(Game.Open(1) + Sink + "click Next;show", "1=3;sumDiamonds=0;RemoveADS=true");
         Assert.Equal(("\"Next level\"", ""), (game.Seen("VideoText"), game.Seen("AdIcon")));
 
-        game = Game.Run(Game.Open(130) + Sink + "click Next;wait 0.6;show", "sumDiamonds=1000");
+        game = Game.Run(Game.Open(130) + Sink + "click Next;wait 0.6;show", Game.All);
         Assert.Contains("scene 131 FinishLevels", game.After("show"));
     }
 
@@ -147,16 +147,15 @@ public class LevelTests
     [Fact]
     public void InterstitialsOnEvenFinishes11thPausesAnd7thGameOvers()
     {
-        const string all = "sumDiamonds=1000";
-        Assert.Contains("ad: interstitial shown", Game.Run(Game.Open(2) + Sink, all).After("wait 2"));
-        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(2) + Sink, all + ";RemoveADS=true").Output);
-        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(3) + Sink + "click Pause", all).Output);
-        var game = Game.Run(Game.Open(11) + "click Pause;click Resume;back", all);
+        Assert.Contains("ad: interstitial shown", Game.Run(Game.Open(2) + Sink, Game.All).After("wait 2"));
+        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(2) + Sink, Game.All + ";RemoveADS=true").Output);
+        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(3) + Sink + "click Pause", Game.All).Output);
+        var game = Game.Run(Game.Open(11) + "click Pause;click Resume;back", Game.All);
         Assert.Contains("ad: interstitial shown", game.After("click Pause"));
         Assert.Contains("ad: interstitial shown", game.After("back"));
         string shots = "drag 540 360 640 360;wait 2;drag 540 360 640 360;wait 2;drag 540 360 640 360;wait 3";
-        Assert.Single(Regex.Matches(Game.Run(Game.Open(7) + shots, all).Output, "ad: interstitial shown"));
-        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(8) + shots, all).Output);
+        Assert.Single(Regex.Matches(Game.Run(Game.Open(7) + shots, Game.All).Output, "ad: interstitial shown"));
+        Assert.DoesNotContain("ad: interstitial", Game.Run(Game.Open(8) + shots, Game.All).Output);
     }
 
     [Fact]

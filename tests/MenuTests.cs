@@ -82,7 +82,7 @@ public class MenuTests
     public void OptionsToggleSoundMusicVibrationAndOpenAddresses()
     {
         var game = Game.Run("click Options;wait 0.3;click Sound;click Music;click Vibration;show;click RateUs;click Email;click Share;click CloseOptions;wait 0.3;"
-            + Game.Open(4) + "tap 940 1360;drag 740 360 740 60;wait 2;show", "sumDiamonds=1000");
+            + Game.Open(4) + "tap 940 1360;drag 740 360 740 60;wait 2;show", Game.All);
         Assert.Contains("sound: Btn_Sound_Click", game.After("click Options"));
         Assert.StartsWith("image sound_off", game.Seen("Sound"));
         Assert.StartsWith("image music_off", game.Seen("Music"));
