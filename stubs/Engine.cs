@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public static List<T> Live<T>()
         {
-            return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
         static List<MonoBehaviour> Scripts() { return Live<MonoBehaviour>(); }
