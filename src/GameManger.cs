@@ -481,6 +481,8 @@ public class GameManger : MonoBehaviour
       // Adding the missing amount raises sumDiamonds to exactly the price of the next level.
       PlayerPrefs.SetInt("sumDiamonds", (PlayerPrefs.GetInt("sumDiamonds", 0) + missingDiamonds));
 
+      panel_notEnoughDiamonds.SetActive(false);
+
       sound_purchaseDiamonds.Play();
 
       // The delay lets the purchase sound start before the fade.

@@ -115,11 +115,11 @@ public class LevelTests
     [Fact]
     public void BuyMissingDiamondsByGoldInALevel()
     {
-        var game = Game.Run(Game.Open(1) + Sink + "click Next;click buyByGold;wait 0.3;show;wait 0.8;show", "1=3;sumDiamonds=1;sumGold=4");
+        var game = Game.Run(Game.Open(1) + Sink + "click Next;click buyByGold;click buyByGold;wait 0.3;show;wait 0.8;show", "1=3;sumDiamonds=1;sumGold=7");
         Assert.Contains("sound: purchase", game.After("click buyByGold"));
         Assert.Contains("scene 1 ", game.After("show"));
         Assert.Contains("scene 2 ", game.After("show", 2));
-        Assert.Equal(("2", "1"), (game.Prefs["sumDiamonds"], game.Prefs["sumGold"]));
+        Assert.Equal(("2", "4"), (game.Prefs["sumDiamonds"], game.Prefs["sumGold"]));
 
         game = Game.Run(Game.Open(1) + Sink + "click Next;click buyByGold;wait 1.5;show", "1=3;sumDiamonds=1;sumGold=2");
         Assert.Equal("sound: Btn_Sound_Click\nvibrate: 20 ms\nlog: go to shop\n", game.After("click buyByGold").Substring(16));
