@@ -82,8 +82,8 @@ public static class Program
         Scene scene = SceneManager.GetActiveScene();
         Console.WriteLine("scene " + scene.buildIndex + " " + scene.name);
         foreach (var o in Engine.objects.Where(o => o.transform.parent == null).ToList()) Show(o);
-        foreach (var music in Engine.Live<AudioSource>().Where(a => a.loop && a.isPlaying))
-            Console.WriteLine(music.name + ": " + (music.mute ? "muted" : "playing"));
+        foreach (var music in Engine.Live<AudioSource>().Where(a => a.loop))
+            Console.WriteLine(music.name + ": " + (!music.isPlaying ? "stopped" : music.mute ? "muted" : "playing"));
     }
 
     static void Show(GameObject o)

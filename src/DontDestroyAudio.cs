@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class DontDestroyAudio : MonoBehaviour
 {
     /// <summary>
-    /// Static, so a copy created by a later scene load does not restart the music.
+    /// Static, so a copy created by a later scene load does not restart the music and is destroyed.
     /// </summary>
     private static bool hasPlayed = false;
     public AudioSource music;
@@ -15,6 +15,9 @@ public class DontDestroyAudio : MonoBehaviour
         if (!hasPlayed) {
             music.Play();
             hasPlayed = true;
+        }else{
+            Destroy(this.transform.gameObject);
+            return;
         }
         DontDestroyOnLoad(this.transform.gameObject);
     }

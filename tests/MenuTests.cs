@@ -19,6 +19,7 @@ public class MenuTests
         Assert.EndsWith("isAnimMenu", game.Seen("MenuAnim", 3));
         Assert.Single(Regex.Matches(game.Output, "sound: Music"));
         Assert.Equal("playing", game.Seen("Music", 3));
+        Assert.Single(Regex.Matches(game.After("show", 3), "^Music: ", RegexOptions.Multiline));
     }
 
     [Fact]
