@@ -162,7 +162,7 @@ public class Movement_Laser : MonoBehaviour
 
                     // Under a parent rotated 90 or 270 degrees, the sign is flipped so each
                     // mirror's turn is reversed.
-                    if(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z == 90 || line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z == 270)
+                    if(Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 90 || Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 270)
                     {
                         parentIsMirror = -1; //will make the mirrors oposite
                     }

@@ -60,6 +60,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+        public static float Round(float f) { return (float)Math.Round(f); }
         public static float Repeat(float t, float length) { float r = t % length; return r < 0 ? r + length : r; }
     }
 
