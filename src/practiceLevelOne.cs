@@ -32,6 +32,8 @@ public class practiceLevelOne : MonoBehaviour
         if (RbBall.velocity.sqrMagnitude < 2f)
         {
             practiceAnim.SetActive(flagStartAnim);
+        }else{
+            flagStartAnim = true;
         }
 
     }

@@ -53,7 +53,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public void Rebind() { time = 0; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = time / clipLength }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { normalizedTime = isActiveAndEnabled ? time / clipLength : 0 }; }
 
         internal void Tick(float dt)
         {

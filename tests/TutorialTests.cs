@@ -11,6 +11,8 @@ public class TutorialTests
         Assert.NotEqual("", game.Seen("Hand", 3));
         game = Game.Run(Game.Open(1) + "wait 1.2;hold 100 100 100 100;wait 2;show");
         Assert.Equal("", game.Seen("Hand"));
+        game = Game.Run(Game.Open(1) + "drag 540 360 640 360;wait 1.2;show");
+        Assert.NotEqual("", game.Seen("Hand"));
     }
 
     [Fact]
