@@ -55,11 +55,11 @@ public class editObject : MonoBehaviour {
             if (isClick == true)
             {
                 if (springboard != null) {
-                    // Both points are in viewport space, so the angle does not depend on screen
-                    // resolution. The angle is offset by 80 degrees.
-                    Vector2 screenPos = Camera.main.WorldToViewportPoint (transform.position);
+                    // Both points are in screen pixels, so both axes have the same scale. The
+                    // angle is offset by 80 degrees.
+                    Vector2 screenPos = Camera.main.WorldToScreenPoint (transform.position);
 
-                    Vector2 stickPos = Camera.main.ScreenToViewportPoint (Input.mousePosition);
+                    Vector2 stickPos = Input.mousePosition;
 
                     float angle = AngleBetweenTwoPoints (screenPos, stickPos);
 

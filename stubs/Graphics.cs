@@ -77,8 +77,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) { return new Vector3(p.x * pixelsPerUnit + pixelWidth / 2f, p.y * pixelsPerUnit + pixelHeight / 2f, p.z); }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3((p.x - pixelWidth / 2f) / pixelsPerUnit, (p.y - pixelHeight / 2f) / pixelsPerUnit, p.z); }
         public Ray ScreenPointToRay(Vector3 p) { Vector3 w = ScreenToWorldPoint(p); return new Ray(new Vector3(w.x, w.y, -10), Vector3.forward); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
     }
 
     public class AudioSource : Behaviour

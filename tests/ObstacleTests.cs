@@ -36,10 +36,10 @@ public class ObstacleTests
     [Fact]
     public void EditModeTurnsTheSpringboardAndBlocksShots()
     {
-        var game = Game.Run(Game.Open(2) + "tap 240 360;show;hold 540 360 240 960;show;lift;drag 540 360 540 60;tap 240 360;show", Game.All);
+        var game = Game.Run(Game.Open(2) + "tap 240 360;show;hold 540 360 540 660;show;lift;drag 540 360 540 60;tap 240 360;show", Game.All);
         Assert.StartsWith("sprite v ", game.Seen("Pencil"));
         Assert.NotEqual("", game.Seen("TurnSign"));
-        Assert.Equal(350, game.Angle("Springboard", 2));
+        Assert.Equal(305, game.Angle("Springboard", 2));
         Assert.DoesNotContain("sound: shot", game.Output);
         Assert.StartsWith("sprite edit ", game.Seen("Pencil", 3));
         Assert.Equal("", game.Seen("TurnSign", 3));
