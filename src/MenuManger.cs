@@ -415,5 +415,9 @@ public class MenuManger : MonoBehaviour {
 	void OnDestroy()
 	{
 		AudioCenter.unloadSound(soundID);
+		if (bannerAd != null)
+		{
+			bannerAd.Destroy();
+		}
 	}
 }

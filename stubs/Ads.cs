@@ -31,6 +31,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { Show(); }
         public void Show() { Console.WriteLine("ad: banner shown"); }
         public void Hide() { Console.WriteLine("ad: banner hidden"); }
+        public void Destroy() { Console.WriteLine("ad: banner destroyed"); }
     }
 
     public class InterstitialAd
