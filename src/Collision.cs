@@ -80,7 +80,7 @@ public class Collision : MonoBehaviour
 			collision.gameObject.SetActive(false);
 			
 			countDiamonds++;
-			play_sound_collison_diamond();
+			play_sound_collision_diamond();
 			setDiamond_in_emptyDiamonds();
 		}
 
@@ -163,7 +163,7 @@ public class Collision : MonoBehaviour
 	/// <summary>
 	/// Each diamond plays the next note in order. Counts above 3 play nothing.
 	/// </summary>
-	private void play_sound_collison_diamond()
+	private void play_sound_collision_diamond()
 	{
 		switch (countDiamonds)
         {

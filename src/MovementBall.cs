@@ -24,7 +24,7 @@ public class MovementBall : MonoBehaviour
 
     // touch parameters
     Vector2 TouchStartPosition, TouchEndPosition;
-    bool TouchRealseFlag, TouchDragFlag;
+    bool TouchReleaseFlag, TouchDragFlag;
     bool didClick;
     public Color colorBalls;
     public GameObject fingerTouch;
@@ -37,7 +37,7 @@ public class MovementBall : MonoBehaviour
     Vector2 saveVelocity;
     float saveAngularVelocity;
 
-    bool flagPasue;
+    bool flagPause;
 
     bool flagVibrate;
 
@@ -82,18 +82,18 @@ public class MovementBall : MonoBehaviour
 
         // Velocities are saved before the body turns kinematic and restored after it turns dynamic
         // again, so a pause does not change the ball's path.
-        if(GameManger.isPause && !flagPasue){
+        if(GameManger.isPause && !flagPause){
             saveVelocity = RbBall.velocity;
             saveAngularVelocity = RbBall.angularVelocity;
             RbBall.velocity = Vector2.zero;
             RbBall.angularVelocity = 0f;
             RbBall.isKinematic = true;
-            flagPasue = true;   
-        }else if(flagPasue && !GameManger.isPause){
+            flagPause = true;   
+        }else if(flagPause && !GameManger.isPause){
             RbBall.isKinematic = false;
             RbBall.velocity = saveVelocity;
             RbBall.angularVelocity = saveAngularVelocity;
-            flagPasue = false;
+            flagPause = false;
         }
 
         // has the ball stopped moving
@@ -114,7 +114,7 @@ public class MovementBall : MonoBehaviour
 
         // With zero moves left, a stopped ball that is not in the hole ends the game; the pause
         // check keeps a frozen ball from counting as stopped.
-        if(RbBall.velocity.sqrMagnitude < 0.2 && moves == 0 && !gameManger.isBall_in_hole && !flagPasue){
+        if(RbBall.velocity.sqrMagnitude < 0.2 && moves == 0 && !gameManger.isBall_in_hole && !flagPause){
             gameManger.gameOver();
         }
 
@@ -129,8 +129,8 @@ public class MovementBall : MonoBehaviour
             if(TouchDragFlag){
                 TouchDrag();
             }
-            if(TouchRealseFlag){
-                TouchRealse();
+            if(TouchReleaseFlag){
+                TouchRelease();
             }
         }
     }
@@ -151,14 +151,14 @@ public class MovementBall : MonoBehaviour
                 TouchDragFlag = true;
             }
 
-            // Realse on screen
+            // Release on screen
             if (Input.GetMouseButtonUp(0) && didClick)
             {
-                TouchRealseFlag = true;
+                TouchReleaseFlag = true;
             }
         }else{
             fingerTouch.SetActive(false);
-            TouchRealseFlag = false;
+            TouchReleaseFlag = false;
             TouchDragFlag = false;
             didClick = false;
         }
@@ -179,21 +179,21 @@ public class MovementBall : MonoBehaviour
     {
         TouchEndPosition = Input.mousePosition;
 
-        float diffrencY = TouchStartPosition.y - (TouchEndPosition.y);
-        float diffrencX = TouchStartPosition.x - (TouchEndPosition.x);
+        float differenceY = TouchStartPosition.y - (TouchEndPosition.y);
+        float differenceX = TouchStartPosition.x - (TouchEndPosition.x);
 
         // Atan2(x, y) takes the angle from the vertical axis. Dragging straight down gives 0, so
         // the aim points straight up.
-        float Angle = Mathf.Atan2(diffrencX, diffrencY) * Mathf.Rad2Deg;
+        float Angle = Mathf.Atan2(differenceX, differenceY) * Mathf.Rad2Deg;
 
         // rotate ball projection
         if (spriteRendererBalls[0].gameObject.activeSelf){
             tranBall.transform.rotation = Quaternion.Euler(0f, 0f, -Angle);
         }
         // The drag length in pixels decides how many guide balls turn white.
-        changeDistanceBalls(Mathf.Sqrt(Mathf.Pow(diffrencY, 2) + Mathf.Pow(diffrencX, 2)));
+        changeDistanceBalls(Mathf.Sqrt(Mathf.Pow(differenceY, 2) + Mathf.Pow(differenceX, 2)));
     }
-    void TouchRealse()
+    void TouchRelease()
     {
         TouchEndPosition = Input.mousePosition;
         float distanceX = TouchStartPosition.x - TouchEndPosition.x;
@@ -221,7 +221,7 @@ public class MovementBall : MonoBehaviour
 
         fingerTouch.SetActive(false);
 
-        TouchRealseFlag = false;
+        TouchReleaseFlag = false;
         TouchDragFlag = false;
         didClick = false;
     }

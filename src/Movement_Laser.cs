@@ -39,7 +39,7 @@ public class Movement_Laser : MonoBehaviour
         flagGameOver = false;
         flagSpiralHit = false;
 
-        Invoke("StartScenceWithDelay",0.2f);
+        Invoke("StartSceneWithDelay",0.2f);
 
         if (PlayerPrefs.GetString("sound", "true").Equals("false"))
         {
@@ -69,7 +69,7 @@ public class Movement_Laser : MonoBehaviour
     /// Laser is turn on. 
     /// If the trap has a blinking option it is invoked if need to be.
     /// </summary>
-    private void StartScenceWithDelay()
+    private void StartSceneWithDelay()
     {
         line.enabled = LaserOn;
         laser_sound.Play();

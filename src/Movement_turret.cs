@@ -25,7 +25,7 @@ public class Movement_turret : MonoBehaviour {
     {
         start = false;
         // Rotation starts after 1.1 seconds, later than the laser's 0.2 second start.
-        Invoke("StartScenceWithDelay", 1.1f);
+        Invoke("StartSceneWithDelay", 1.1f);
 
     }
 
@@ -92,7 +92,7 @@ public class Movement_turret : MonoBehaviour {
     }
 
 
-    void StartScenceWithDelay()
+    void StartSceneWithDelay()
     {
         start = true;
 

@@ -23,19 +23,19 @@ public class practice_explanationManger : MonoBehaviour
     {
         if (SceneManager.GetActiveScene().name == "level 2 P")
         {
-            Invoke("DisableExplaination", 4.5f);
+            Invoke("DisableExplanation", 4.5f);
         }
         if (SceneManager.GetActiveScene().name == "level 1 PPP")
         {
-            Invoke("DisableExplaination", 5.5f);
+            Invoke("DisableExplanation", 5.5f);
         }
         if (SceneManager.GetActiveScene().name == "level 1 PPPP")
         {
-            Invoke("DisableExplaination", 5f);
+            Invoke("DisableExplanation", 5f);
         }
         if (SceneManager.GetActiveScene().name == "FinishLevels")
         {
-            Invoke("DisableExplaination", 7f);
+            Invoke("DisableExplanation", 7f);
         }
 
     }
@@ -93,7 +93,7 @@ public class practice_explanationManger : MonoBehaviour
     }
 
 
-    void DisableExplaination()
+    void DisableExplanation()
     {
         explanation.enabled = false;
     }
