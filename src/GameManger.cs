@@ -34,8 +34,8 @@ public class GameManger : MonoBehaviour
 
   private int soundID;
 
-  private int num1;
-  private int num2;
+  private int videosWatched;
+  private int videosNeeded;
 
   private InterstitialAd interstitial;
   private RewardBasedVideoAd rewardVideo;
@@ -235,16 +235,16 @@ public class GameManger : MonoBehaviour
     // example, 5 missing needs 2 videos.
     if (missingDiamonds == 1)
     {
-      num2 = 1;
+      videosNeeded = 1;
     }
     else
     {
-      num2 = missingDiamonds / 2;
+      videosNeeded = missingDiamonds / 2;
     }
 
     if (PlayerPrefs.GetString("RemoveADS", "false").Equals("false"))
     {
-      panel_notEnoughDiamonds.transform.GetChild(6).GetChild(0).GetComponent<TextMeshProUGUI>().text = "Watch Video " + num1 + "/" + num2;
+      panel_notEnoughDiamonds.transform.GetChild(6).GetChild(0).GetComponent<TextMeshProUGUI>().text = "Watch Video " + videosWatched + "/" + videosNeeded;
     }
     else
     {
@@ -437,9 +437,9 @@ public class GameManger : MonoBehaviour
     }
 
     // One gold buys one extra move. Nothing happens when gold is 0.
-    int sum_Golds = PlayerPrefs.GetInt("sumGold", 0) - 1;
+    int sumGoldAfterPurchase = PlayerPrefs.GetInt("sumGold", 0) - 1;
 
-    if (sum_Golds >= 0)
+    if (sumGoldAfterPurchase >= 0)
     {
 
       PlayerPrefs.SetInt("sumGold", PlayerPrefs.GetInt("sumGold", 0) - 1);
@@ -647,19 +647,20 @@ public class GameManger : MonoBehaviour
   }
 
   /// <summary>
-  /// Counts rewarded views for this instance. Closing the ad compares num1 with num2.
+  /// Counts rewarded views for this instance. Closing the ad compares videosWatched with
+  /// videosNeeded.
   /// </summary>
   public void HandleRewardBasedVideoRewarded(object sender, Reward args)
   {
-    num1++;
-    panel_notEnoughDiamonds.transform.GetChild(6).GetChild(0).GetComponent<TextMeshProUGUI>().text = "Watch Video " + num1 + "/" + num2;
+    videosWatched++;
+    panel_notEnoughDiamonds.transform.GetChild(6).GetChild(0).GetComponent<TextMeshProUGUI>().text = "Watch Video " + videosWatched + "/" + videosNeeded;
   }
 
   public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
   {
 
-    // Unlocks only when the count equals num2 exactly. Otherwise the next video is loaded.
-    if (num1 == num2)
+    // Unlocks only when the count equals videosNeeded exactly. Otherwise the next video is loaded.
+    if (videosWatched == videosNeeded)
     {
 
       Button[] all_LvlButtons = ContentLevels.GetComponentsInChildren<Button>();

@@ -91,7 +91,7 @@ public class MenuManger : MonoBehaviour {
 				panel_notEnoughDiamonds.SetActive(false);
 				// Level buttons are disabled while the not-enough-diamonds dialog is open and must
 				// be re-enabled whenever it closes.
-				disableButton(true);
+				enableLevelButtons(true);
 			}
 			else if (panel_buySKINS.activeSelf == true)
 			{
@@ -134,7 +134,7 @@ public class MenuManger : MonoBehaviour {
         if (panel_notEnoughDiamonds.activeSelf == true)
         {
             panel_notEnoughDiamonds.SetActive(false);
-            disableButton(true);
+            enableLevelButtons(true);
         }
 
         if (panel_buySKINS.activeSelf == true)
@@ -238,7 +238,7 @@ public class MenuManger : MonoBehaviour {
 		}
 		else
 		{
-			disableButton(false);
+			enableLevelButtons(false);
 			sound_Error.Play();
 			// The second child of each level button holds its diamond price as text; a non-numeric
 			// text makes int.Parse throw.
@@ -364,7 +364,7 @@ public class MenuManger : MonoBehaviour {
 			getTheDiamondsOfLevel_andSetSuitImages();
 
 			panel_notEnoughDiamonds.SetActive(false);
-			disableButton(true);
+			enableLevelButtons(true);
 			sound_purchaseDiamonds.Play();
 		}
 		else//Shake the price gold if there is not enough money
@@ -389,12 +389,12 @@ public class MenuManger : MonoBehaviour {
 	/// enables or disables all the buttons of levels
 	/// </summary>
 	/// <param name="flag"></param>
-	private void disableButton(bool flag)
+	private void enableLevelButtons(bool flag)
 	{
-		Button[] arr = ContentLevels.GetComponentsInChildren<Button>();
-		for (int i = 0; i < arr.Length; i++)
+		Button[] levelButtons = ContentLevels.GetComponentsInChildren<Button>();
+		for (int i = 0; i < levelButtons.Length; i++)
 		{
-			arr[i].interactable = flag;
+			levelButtons[i].interactable = flag;
 		}
 	}
 

@@ -158,19 +158,19 @@ public class Movement_Laser : MonoBehaviour
                 //in case the laser get reflect on the mirror
                 if (hit.collider.tag == "ChangeLaserDirection")
                 {
-                    float parentIsMirror = 1;
+                    float mirrorSign = 1;
 
                     // Under a parent rotated 90 or 270 degrees, the sign is flipped so each
                     // mirror's turn is reversed.
                     if(Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 90 || Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 270)
                     {
-                        parentIsMirror = -1; //will make the mirrors oposite
+                        mirrorSign = -1; //will make the mirrors oposite
                     }
 
                     line.positionCount++;
                     
                     //the new ray direction will be depend on the mirror direction
-                    if (hit.collider.gameObject.GetComponent<Transform>().transform.eulerAngles.z * parentIsMirror > 90 * parentIsMirror)
+                    if (hit.collider.gameObject.GetComponent<Transform>().transform.eulerAngles.z * mirrorSign > 90 * mirrorSign)
                     {
                         if (transform.right.x == direction.x && transform.right.y == direction.y)
                         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class editObject : MonoBehaviour {
-    private bool isClick;
+    private bool isSelected;
     public GameObject signToRevolve;
     public GameObject springboard;
     public GameObject wall;
@@ -24,7 +24,7 @@ public class editObject : MonoBehaviour {
 
     // Start is called before the first frame update
     void Start () {
-        isClick = false;
+        isSelected = false;
         isClicked = false;
     }
 
@@ -47,12 +47,12 @@ public class editObject : MonoBehaviour {
             this.transform.GetComponent<SpriteRenderer>().sprite = (Sprite) Resources.Load ("Sprites/edit", typeof (Sprite));
             signToRevolve.SetActive(false);
             isClicked= false;
-            isClick=false;
+            isSelected=false;
         }
 
         if (Input.GetMouseButton(0))
         {      
-            if (isClick == true)
+            if (isSelected == true)
             {
                 if (springboard != null) {
                     // Both points are in screen pixels, so both axes have the same scale. The
@@ -103,13 +103,13 @@ public class editObject : MonoBehaviour {
     }
 
     private void clickOnObject () {
-        if (isClick == false && isClicked == false) {
+        if (isSelected == false && isClicked == false) {
 
             this.transform.GetComponent<SpriteRenderer>().sprite = (Sprite) Resources.Load ("Sprites/v", typeof (Sprite));
             signToRevolve.SetActive(true);
             isClicked = true;
-            isClick = true;
-        } else if (isClick == true && isClicked == true) {
+            isSelected = true;
+        } else if (isSelected == true && isClicked == true) {
             if (DirectionHorizontal != null)
             {
                 DirectionHorizontal.SetActive(false);
@@ -123,7 +123,7 @@ public class editObject : MonoBehaviour {
             this.transform.GetComponent<SpriteRenderer>().sprite = (Sprite) Resources.Load ("Sprites/edit", typeof (Sprite));
             signToRevolve.SetActive(false);
             isClicked= false;
-            isClick=false;
+            isSelected=false;
         }
     }
 

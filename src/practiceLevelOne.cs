@@ -25,7 +25,7 @@ public class practiceLevelOne : MonoBehaviour
         {
             flagStartAnim = false;
         }else{
-            startAnim1();
+            hideHandAfterClick();
         }
 
         // check: ball stoped to show the hand animation again
@@ -37,7 +37,7 @@ public class practiceLevelOne : MonoBehaviour
         }
 
     }
-    void startAnim2()
+    void showHandUnlessHeld()
     {
         // waite until the ball stop moving to show the animaion
         if(!Input.GetMouseButton(0)){
@@ -45,7 +45,7 @@ public class practiceLevelOne : MonoBehaviour
         }
         practiceAnim.SetActive(flagStartAnim);
     }
-    void startAnim1(){
+    void hideHandAfterClick(){
         // check: hand animation for first time, make the ball shooting
         if (flagStartAnim)
         {
@@ -56,7 +56,7 @@ public class practiceLevelOne : MonoBehaviour
                 flagStartAnim = false;
                 practiceAnim.SetActive(flagStartAnim); // practiceAnim
                 // Two seconds later the hand returns only if the screen is not held.
-                Invoke("startAnim2", 2f);
+                Invoke("showHandUnlessHeld", 2f);
             }
         }
     }
