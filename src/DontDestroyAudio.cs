@@ -16,10 +16,10 @@ public class DontDestroyAudio : MonoBehaviour
             music.Play();
             hasPlayed = true;
         }else{
-            Destroy(this.transform.gameObject);
+            Destroy(gameObject);
             return;
         }
-        DontDestroyOnLoad(this.transform.gameObject);
+        DontDestroyOnLoad(gameObject);
     }
 
     // Update is called once per frame

@@ -340,7 +340,7 @@ public class MenuManger : MonoBehaviour {
 		panel_notEnoughDiamonds.transform.GetChild(4).GetComponent<TextMeshProUGUI>().text = "Buy " + missingDiamonds + " missing Diamonds by Gold?";
 		// The shake animator is disabled when the panel opens, so the first failed purchase
 		// enables it and later ones Rebind to replay it.
-		panel_notEnoughDiamonds.transform.Find("buyByGold").Find("price").GetComponent<TextMeshProUGUI>().GetComponent<Animator>().enabled = false;
+		panel_notEnoughDiamonds.transform.Find("buyByGold").Find("price").GetComponent<Animator>().enabled = false;
 		panel_notEnoughDiamonds.transform.GetChild(5).GetComponent<TextMeshProUGUI>().text = "UNLOCK LEVEL " + level;
 	}
 
@@ -370,15 +370,15 @@ public class MenuManger : MonoBehaviour {
 		else//Shake the price gold if there is not enough money
 		{
             if (panel_notEnoughDiamonds.transform.Find("buyByGold").Find("price").
-				GetComponent<TextMeshProUGUI>().GetComponent<Animator>().isActiveAndEnabled)
+				GetComponent<Animator>().isActiveAndEnabled)
 			{
 				panel_notEnoughDiamonds.transform.Find("buyByGold").Find("price").
-                GetComponent<TextMeshProUGUI>().GetComponent<Animator>().Rebind();
+                GetComponent<Animator>().Rebind();
 			}
 			else
 			{
 				panel_notEnoughDiamonds.transform.Find("buyByGold").Find("price").
-				GetComponent<TextMeshProUGUI>().GetComponent<Animator>().enabled = true;
+				GetComponent<Animator>().enabled = true;
 			}
 
 		}

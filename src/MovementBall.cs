@@ -168,7 +168,7 @@ public class MovementBall : MonoBehaviour
     {
         // A tap does not start a shot while an object is in edit mode.
         if(!editObject.isClicked){
-            tranBall.transform.rotation = Quaternion.Euler(1f, 1f, 1f);
+            tranBall.rotation = Quaternion.Euler(1f, 1f, 1f);
             TouchStartPosition = Input.mousePosition;
             fingerTouch.transform.position = GetWorldPositionOnPlane(Input.mousePosition, -2f);
             fingerTouch.SetActive(true);
@@ -188,7 +188,7 @@ public class MovementBall : MonoBehaviour
 
         // rotate ball projection
         if (spriteRendererBalls[0].gameObject.activeSelf){
-            tranBall.transform.rotation = Quaternion.Euler(0f, 0f, -Angle);
+            tranBall.rotation = Quaternion.Euler(0f, 0f, -Angle);
         }
         // The drag length in pixels decides how many guide balls turn white.
         changeDistanceBalls(Mathf.Sqrt(Mathf.Pow(differenceY, 2) + Mathf.Pow(differenceX, 2)));

@@ -39,7 +39,7 @@ public class MovementWall : MonoBehaviour
             }
             if (isAround)
             {
-                tranWall.transform.Rotate(new Vector3(0, 0, speedAround));
+                tranWall.Rotate(new Vector3(0, 0, speedAround));
             }
         }
         

@@ -121,7 +121,7 @@ public class Movement_Laser : MonoBehaviour
                         if (hit.transform != null && hit.collider.tag == "Spiral" && flagSpiralHit == false)
                         {
                             //in case spriral got hit
-                            hit.collider.gameObject.transform.parent.GetChild(1).gameObject.GetComponent<GridObject>().PlayAnim();
+                            hit.collider.transform.parent.GetChild(1).GetComponent<GridObject>().PlayAnim();
                             flagSpiralHit = true;
                         }
                         break;
@@ -137,8 +137,8 @@ public class Movement_Laser : MonoBehaviour
                     //hide the ball
                     hits[i].collider.gameObject.SetActive(false);
                     //enable & set the boom animation
-                    Explosion.GetComponent<Transform>().position = hits[i].transform.GetComponent<Transform>().position;
-                    Explosion.gameObject.SetActive(true);
+                    Explosion.transform.position = hits[i].transform.position;
+                    Explosion.SetActive(true);
                     
                     
                     // The scene reloads after 0.7 seconds, giving the explosion time to play.
@@ -162,7 +162,7 @@ public class Movement_Laser : MonoBehaviour
 
                     // Under a parent rotated 90 or 270 degrees, the sign is flipped so each
                     // mirror's turn is reversed.
-                    if(Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 90 || Mathf.Round(line.transform.parent.GetComponent<Transform>().rotation.eulerAngles.z) == 270)
+                    if(Mathf.Round(line.transform.parent.rotation.eulerAngles.z) == 90 || Mathf.Round(line.transform.parent.rotation.eulerAngles.z) == 270)
                     {
                         mirrorSign = -1; //will make the mirrors oposite
                     }
@@ -170,7 +170,7 @@ public class Movement_Laser : MonoBehaviour
                     line.positionCount++;
                     
                     //the new ray direction will be depend on the mirror direction
-                    if (hit.collider.gameObject.GetComponent<Transform>().transform.eulerAngles.z * mirrorSign > 90 * mirrorSign)
+                    if (hit.collider.transform.eulerAngles.z * mirrorSign > 90 * mirrorSign)
                     {
                         if (transform.right.x == direction.x && transform.right.y == direction.y)
                         {

@@ -78,7 +78,7 @@ public class editObject : MonoBehaviour {
                             
                             // Horizontal walls follow the pointer on x only and vertical walls on
                             // y only. z stays at -1.
-                            wall.transform.GetComponent<Transform> ().position = new Vector3 (GetWorldPositionOnPlane (Input.mousePosition, -1).x, wall.transform.GetComponent<Transform> ().position.y, -1);
+                            wall.transform.position = new Vector3 (GetWorldPositionOnPlane (Input.mousePosition, -1).x, wall.transform.position.y, -1);
                             
                             DirectionHorizontal.SetActive(true);
                             
@@ -86,7 +86,7 @@ public class editObject : MonoBehaviour {
 
                         if (vertical) {
                             
-                            wall.transform.GetComponent<Transform> ().position = new Vector3 (wall.transform.GetComponent<Transform> ().position.x, GetWorldPositionOnPlane (Input.mousePosition, -1).y, -1);
+                            wall.transform.position = new Vector3 (wall.transform.position.x, GetWorldPositionOnPlane (Input.mousePosition, -1).y, -1);
                             
                             DirectionVertical.SetActive(true);
                         }

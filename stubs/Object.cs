@@ -32,7 +32,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {
