@@ -38,7 +38,7 @@ namespace UnityEngine
 
         internal Vector2 center { get { return transform.position; } }
         internal virtual Vector2 half { get { return Vector2.zero; } }
-        internal float radius { get { return half.x; } }
+        internal float worldRadius { get { return half.x; } }
         internal bool circle { get { return this is CircleCollider2D; } }
 
         public bool IsTouching(Collider2D other) { return Physics2D.Gap(this, other, out _) <= Physics2D.touch; }
@@ -102,7 +102,7 @@ namespace UnityEngine
                 if (length > 1e-6f)
                 {
                     normal = d / length;
-                    return length - a.radius - (b.circle ? b.radius : 0);
+                    return length - a.worldRadius - (b.circle ? b.worldRadius : 0);
                 }
             }
             float dx = Math.Abs(ca.x - cb.x) - ha.x - hb.x, dy = Math.Abs(ca.y - cb.y) - ha.y - hb.y;
@@ -168,7 +168,7 @@ namespace UnityEngine
             Vector2 c = self.center, oc = other.center, h = other.half;
             if (other is PolygonCollider2D && Math.Abs(c.x - oc.x) < h.x && Math.Abs(c.y - oc.y) < h.y)
             {
-                float r = self.radius;
+                float r = self.worldRadius;
                 Vector2 p = new Vector2(Math.Clamp(c.x, oc.x - h.x + r, oc.x + h.x - r), Math.Clamp(c.y, oc.y - h.y + r, oc.y + h.y - r));
                 if (p.x != c.x) body.velocity.x = -body.velocity.x;
                 if (p.y != c.y) body.velocity.y = -body.velocity.y;
@@ -197,7 +197,7 @@ namespace UnityEngine
             Vector2 m = o - c.center, h = c.half;
             if (c.circle)
             {
-                float r = c.radius, b = Vector2.Dot(m, d), k = m.sqrMagnitude - r * r;
+                float r = c.worldRadius, b = Vector2.Dot(m, d), k = m.sqrMagnitude - r * r;
                 if (k <= 1e-4f) return 0;
                 float disc = b * b - k;
                 return disc < 0 || b > 0 ? float.MaxValue : -b - Mathf.Sqrt(disc);
