@@ -292,24 +292,24 @@ public class MenuManger : MonoBehaviour {
 		//set the cell image for each level by its collected diamonds
 		for (int i = 0; i < buttons.Length; i++)
 		{
-			int sumCollectedDiamonds;
+			int collectedDiamonds;
             // Per-level diamond counts are stored under the level number as the key, starting at
             // "1".
-            sumCollectedDiamonds = PlayerPrefs.GetInt("" + (i+1), 0);
+            collectedDiamonds = PlayerPrefs.GetInt("" + (i+1), 0);
 			
 
             // The saved per-level count indexes the sprite array directly, so it must stay between
             // 0 and the array length minus one.
-            buttons[i].image.sprite = countCollectedDiamonds[sumCollectedDiamonds];
+            buttons[i].image.sprite = countCollectedDiamonds[collectedDiamonds];
 		}
 
 		for (int i = 0; i < buttons.Length; i++)
 		{
 			//change color of level cells that the player has suit diamonds for
-			TextMeshProUGUI number = (buttons[i]).transform.GetChild(1).GetComponent<TextMeshProUGUI>();
+			TextMeshProUGUI price = (buttons[i]).transform.GetChild(1).GetComponent<TextMeshProUGUI>();
             // Button order from GetComponentsInChildren is taken as level order, so button i is
             // level i+1.
-            if (int.Parse(number.text) <= sumDiamonds)
+            if (int.Parse(price.text) <= sumDiamonds)
 			{
 				buttons[i].image.color = openLevel;
 			}
